@@ -7,7 +7,7 @@ using Wnlib;
 using Xunit;
 
 // The form's background-worker handlers, run as its workers run them, with Tests.dll.config
-// pointing at /usr/share/wordnet/.
+// pointing at /usr/share/wordnet/ and the sample corpus in data/.
 public class ExampleTests
 {
   private static object RunHandler(string handler, object argument)
@@ -37,5 +37,17 @@ public class ExampleTests
                  "from the common wolf) that has been domesticated by man since prehistoric times; occurs in " +
                  "many breeds; \"the dog barked all night\"", senses[0].Key);
     Assert.Empty(Search("qwertyuiop"));
+  }
+
+  [Fact]
+  public void ShowResultsListsTheSynsetsLinkedFromTheGloss()
+  {
+    var lines = (List<string>) RunHandler("ShowResults", Search("dog")[0]);
+
+    Assert.StartsWith("Bazę GlossTag przeszukano w: ", lines[0]);
+    Assert.Equal("[Synset: [Offset: 2083863]: Words: Canis, genus_Canis [noun] - type genus of the Canidae: " +
+                 "domestic and wild dogs; wolves; jackals", lines[3]);
+    Assert.Equal(new[] {"8170686", "8108972", "2083863", "2737187", "2114100", "302130", "339934", "8101410", "2114367"},
+                 lines.Skip(1).Select(l => l.Split(']')[0].Substring("[Synset: [Offset: ".Length)));
   }
 }

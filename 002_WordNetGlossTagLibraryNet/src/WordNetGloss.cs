@@ -9,15 +9,17 @@ namespace WordNetGlossTagLibrary.Net
 	public class WordNetGloss
 	{
 		private WordNetClasses.WN Wn {get; set;}
+		// Both paths are read from the config file on each use, so that paths saved while the
+		// program runs apply at once.
 		private string GlossStandoffDirectory {
 			get {
-				return ConfigurationSettings.AppSettings["glossTagStandoffDirectory"];
+				return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["glossTagStandoffDirectory"].Value;
 			}
 		}
 		
 		private string WordNetDirectory {
 			get {
-				return ConfigurationSettings.AppSettings["wordnetDirectory"];
+				return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["wordNetDirectory"].Value;
 			}
 		}
 		
