@@ -47,7 +47,8 @@ public class ExampleTests
     Assert.StartsWith("Bazę GlossTag przeszukano w: ", lines[0]);
     Assert.Equal("[Synset: [Offset: 2083863]: Words: Canis, genus_Canis [noun] - type genus of the Canidae: " +
                  "domestic and wild dogs; wolves; jackals", lines[3]);
-    Assert.Equal(new[] {"8170686", "8108972", "2083863", "2737187", "2114100", "302130", "339934", "8101410", "2114367"},
+    Assert.Equal(new[] {"8170686", "8108972", "2083863", "2737187", "2114100", "302130", "1730910", "339934", "8101410",
+                        "2114367"},
                  lines.Skip(1).Select(l => l.Split(']')[0].Substring("[Synset: [Offset: ".Length)));
   }
 }

@@ -93,6 +93,7 @@ namespace WordNetGlossTagLibrary.Net
 					if(parsing) {
 						xmlBuffer = xmlBuffer + line + "\n";
 						if(line.StartsWith("</struct>")) {
+							parsing = false;
 							wnsk = GetWnsk(xmlBuffer);
 							if(wnsk != null) {
 								synsetid = GetOffsetByWNSK(wnsk);
@@ -154,12 +155,13 @@ namespace WordNetGlossTagLibrary.Net
 		private Wnlib.PartOfSpeech GetPOSByWNSK(string senseKey) {
 			string[] parts = senseKey.Split('%');
 			// The digit after '%' selects the part of speech: 1 noun, 2 verb, 3 adjective, 4
-			// adverb; any other value gives null.
+			// adverb, 5 adjective satellite (an adjective); any other value gives null.
 			int posDigit = int.Parse(parts[1].Split(':')[0]);
 			switch(posDigit) {
 				case 1: return Wnlib.PartOfSpeech.of(Wnlib.PartsOfSpeech.NOUN);
 				case 2: return Wnlib.PartOfSpeech.of(Wnlib.PartsOfSpeech.VERB);
-				case 3: return Wnlib.PartOfSpeech.of(Wnlib.PartsOfSpeech.ADJECTIVE);
+				case 3:
+				case 5: return Wnlib.PartOfSpeech.of(Wnlib.PartsOfSpeech.ADJECTIVE);
 				case 4: return Wnlib.PartOfSpeech.of(Wnlib.PartsOfSpeech.ADVERB);
 			}
 			return null;
