@@ -46,7 +46,7 @@ namespace Example
         return;  
       }
       
-      var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None); var configPath = configFile.FilePath;
+      var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
       var currentConfig = configFile.AppSettings.Settings; //get actual app.config settings
       
       // The selected folder is treated as a root; both paths are derived from it with trailing
@@ -81,13 +81,11 @@ namespace Example
       var schlist = new List<Search>();
 
       var searchset_found = false;
-      SearchSet hinyms_data = null;
-      
-      var gfstls = new List<string>();
+      SearchSet searchSet = null;
 
       // Only noun senses are looked up.
       var pos = "noun"; //Задаем pos 
-      GetCoords(wrd, pos, ref searchset_found, ref hinyms_data, ref schlist);
+      GetCoords(wrd, pos, ref searchset_found, ref searchSet, ref schlist);
 
       var results = new List<KeyValuePair<string, SynSet>>();
       foreach (var search in schlist)
@@ -109,10 +107,10 @@ namespace Example
       PartOfSpeech pos = PartOfSpeech.of(p);
       try
       {
-        var hinyms_data = WNDB.is_defined(wrd,pos);
+        var searchSet = WNDB.is_defined(wrd,pos);
         AddSearchFor(wrd, pos, ref list, "COORDS");
-        b = hinyms_data.NonEmpty;
-        outss = hinyms_data;
+        b = searchSet.NonEmpty;
+        outss = searchSet;
       }
       catch (TypeInitializationException e)
       {
@@ -126,9 +124,9 @@ namespace Example
 
     private static void AddSearchFor(string wrd, PartOfSpeech pos, ref List<Search> list, string schtype)
     {
-      var fnl_schtyp = new SearchType(false, schtype);
-      var sch = new Search(wrd, false, pos, fnl_schtyp, 0);
-      list.Add(sch);
+      var type = new SearchType(false, schtype);
+      var search = new Search(wrd, false, pos, type, 0);
+      list.Add(search);
     }
 
     private void SearchResultIndexChanged(object sender, EventArgs e)
@@ -150,7 +148,7 @@ namespace Example
     private void backgroundWorker1_RunWorkerCompleted(object sender,
                                                       System.ComponentModel.RunWorkerCompletedEventArgs e)
     {
-      SearchResults.DataSource = (List<KeyValuePair<string, SynSet>>) e.Result;
+      SearchResults.DataSource = e.Result;
       SearchResults.DisplayMember = "Key";
       SearchResults.ValueMember = "Value";
       SearchButton.Enabled = true;
@@ -163,19 +161,19 @@ namespace Example
       var synset = ((KeyValuePair<string, SynSet>) doWorkEventArgs.Argument).Value;
       var schlist = new List<Search>();
       var searchset_found = false;
-      var gfstls = new List<string>();
-      SearchSet hinyms_data = null;
+      var lines = new List<string>();
+      SearchSet searchSet = null;
       // Only the gloss lookup is timed; resolving each linked sense afterwards is not included.
       var timeStart = DateTime.Now;
       var results = gls.GetGlossSynSets(synset.hereiam,synset.pos);
       var time = DateTime.Now - timeStart;
 
-      gfstls.Add("Bazę GlossTag przeszukano w: " + time);
+      lines.Add("Bazę GlossTag przeszukano w: " + time);
       foreach (var syn in results)
       {
         // Reused per linked sense, so each pass sees only that sense's searches.
         schlist.Clear();
-        GetCoords(syn.Word, syn.Pos.name, ref searchset_found, ref hinyms_data, ref schlist);
+        GetCoords(syn.Word, syn.Pos.name, ref searchset_found, ref searchSet, ref schlist);
         foreach (var search in schlist)
         {
           try
@@ -184,13 +182,13 @@ namespace Example
             // and that entry is skipped.
             var sense = search.senses.Cast<SynSet>().First(n => n.hereiam == syn.Offset);
             var str = String.Format("[Synset: [Offset: {0}]: Words: {1}", sense.hereiam, sense.MakeString());
-            gfstls.Add(str);
+            lines.Add(str);
           } catch(InvalidOperationException)
           {}
 
         }
       }
-      doWorkEventArgs.Result = gfstls; 
+      doWorkEventArgs.Result = lines; 
     }
 
     private void backgroundWorker2_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
