@@ -32,7 +32,7 @@ namespace WordNetGlossTagLibrary.Net
 		
 		private static object PosSymbol (Wnlib.PartOfSpeech pos) {
 			// A null POS compares equal only to another null POS.
-			return ReferenceEquals(pos, null) ? null : (object)pos.symbol;
+			return ReferenceEquals(pos, null) ? null : pos.symbol;
 		}
 	}
 }

@@ -57,10 +57,8 @@ namespace WordNetGlossTagLibrary.Net
 			// for each offset.
 			var offsets = ss.Select(n => {return n.Offset;}).Distinct();
 			List<SynSetInfo> distinctSs = new List<SynSetInfo>();
-			// Each distinct long offset is cast to int here, so this loop needs offsets within int
-			// range.
-			foreach(int offest in offsets) {
-				distinctSs.Add(ss.First(n => n.Offset == offest));
+			foreach(long distinctOffset in offsets) {
+				distinctSs.Add(ss.First(n => n.Offset == distinctOffset));
 			}
 			// Empty results are not cached, so a synset with no tagged entries is read from disk
 			// on every call.
@@ -121,7 +119,6 @@ namespace WordNetGlossTagLibrary.Net
 			List<Wnlib.Search> v = new List<Wnlib.Search>();
 			bool b;
 			Wnlib.SearchSet outss = null;
-			List<string> p = new List<string>();
 			string po = pos.key;
 			
 			GetCoords(word,po,out b,out outss,ref v);
